@@ -697,9 +697,15 @@ namespace FacebookPoster
                 {
                 }
                 HtmlNodeCollection finalNodes = hDoc.DocumentNode.SelectNodes("//head|//meta|//script|//noscript|//link|//iframe|//frameset|//frame|//applet|//object|//style|//form|//input|//button|//textarea");
-                foreach (HtmlNode node in finalNodes)
+                try
                 {
-                    node.ParentNode.RemoveChild(node);
+                    foreach (HtmlNode node in finalNodes)
+                    {
+                        node.ParentNode.RemoveChild(node);
+                    }
+                }
+                catch
+                {
                 }
                 return hDoc.DocumentNode.OuterHtml;
             }
@@ -709,15 +715,27 @@ namespace FacebookPoster
                 HtmlDocument doc = hw.Load(url);
                 HtmlNodeCollection coll = doc.DocumentNode.SelectNodes("//img");
                 
-                foreach (HtmlNode node in coll)
+                try
                 {
-                    node.Name = "ximg";
+                    foreach (HtmlNode node in coll)
+                    {
+                        node.Name = "ximg";
+                    }
+                }
+                catch
+                {
                 }
                 
                 HtmlNodeCollection finalNodes = doc.DocumentNode.SelectNodes("//script|//link|//iframe|//frameset|//frame|//applet|//object|//style|//form|//input|//button|//textarea");
-                foreach (HtmlNode node in finalNodes)
+                try
                 {
-                    node.ParentNode.RemoveChild(node);
+                    foreach (HtmlNode node in finalNodes)
+                    {
+                        node.ParentNode.RemoveChild(node);
+                    }
+                }
+                catch
+                {
                 }
                 doc.Save(filename);
             }
