@@ -979,13 +979,13 @@ namespace FacebookPoster
             {
                 string[] pieces = new string[piecesarray.Count];
                 piecesarray.Values.CopyTo(pieces, 0);
-                return (string.Join(",", pieces));
+                return (string.Join(glue, pieces));
             }
             public static string implode(string glue, Hashtable piecesarray,object getKeys)
             {
                 string[] pieces = new string[piecesarray.Count];
                 piecesarray.Keys.CopyTo(pieces, 0);
-                return (string.Join(",", pieces));
+                return (string.Join(glue, pieces));
             }
             public static Match regMatch(string pattern, string input)
             {
