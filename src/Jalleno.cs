@@ -353,9 +353,8 @@ namespace FacebookPoster
 					body += "<hr>" + sResult;
 
 				}
-				catch (Exception ex)
+				catch
 				{
-					body = ex.Message;
 				}
 
             }
@@ -381,7 +380,7 @@ namespace FacebookPoster
 					+ attributeName + ",'twitter')]|//*[contains(@" + attributeName + ",'footer')]|//*[contains(@" + attributeName + ",'promo')]|//*[contains(@" 
 					+ attributeName + ",'feature')]|//*[contains(@" + attributeName + ",'ads')]|//*[contains(@" + attributeName + ",'mail')]|//*[contains(@" 
 					+ attributeName + ",'print')]");
-				if ((original_html.Length / html.Length) > 0.50)
+				if (((double)html.Length / original_html.Length) < 0.50)
 				{
 					return original_html;
 				}

@@ -98,6 +98,9 @@ namespace FacebookPoster
                 + "<div class='story'>" + para + "<p>Short line.</p>" + para + para + "</div></body></html>";
 
             Assert.Equal("<hr>" + para + para + para, Story("Story_1", page).body);
+            string nav = "<div class='nav'><p>" + new string('n', 250) + "</p></div>";
+            string shortLines = string.Concat(Enumerable.Repeat("<p>Short line.</p>", 10));
+            Assert.Equal("<hr>" + para + para + para, Story("Story_1", "<body>" + nav + "<div class='story'>" + para + para + para + shortLines + "</div></body>").body);
 
             string paras = string.Concat(Enumerable.Repeat(para, 8));
             Assert.Equal(paras, Story("StoryOld", "<div><p>Menu</p></div><div class='story'>" + paras
@@ -108,6 +111,7 @@ namespace FacebookPoster
         public void UnknownPage_WithoutParagraphsOrUnknownSite_LeavesBodyEmpty()
         {
             Assert.Equal("", Story("Story_1", "<body><div>no paragraphs</div></body>").body);
+            Assert.Equal("", Story("Story_1", "<body><p>Short line.</p></body>").body);
             Assert.Equal("", Story("NoSuchSite", "<p>x</p>").body);
         }
 
@@ -250,6 +254,7 @@ namespace FacebookPoster
             Assert.Equal(0, db.xSQLInsert("missing", new Hashtable { { "title", "x" } }));
             Assert.Equal(0, db.xSQLInsert("stories", new Hashtable { { "title", null } }));
             Assert.Equal(0, db.SQLDataTable("SELECT * FROM stories").Rows.Count);
+
         }
     }
 
