@@ -863,6 +863,8 @@ namespace FacebookPoster
                 }
                 catch
                 {
+                    connection.Close();
+                    throw;
                 }
             }
             public void NoneQuery(string queryStatement)

@@ -247,7 +247,7 @@ namespace FacebookPoster
         }
 
         [Fact]
-        public void Insert_ReturnsZero_WhenItFails()
+        public void Insert_ReturnsZero_AndUpdate_Throws_WhenTheyFail()
         {
             Jalleno._SQLite db = new Jalleno._SQLite(Path.GetTempFileName());
             db.NoneQuery("CREATE TABLE stories (id INTEGER PRIMARY KEY, title TEXT)");
@@ -255,6 +255,12 @@ namespace FacebookPoster
             Assert.Equal(0, db.xSQLInsert("stories", new Hashtable { { "title", null } }));
             Assert.Equal(0, db.SQLDataTable("SELECT * FROM stories").Rows.Count);
 
+            db.NoneQuery("CREATE TABLE titles (id INTEGER PRIMARY KEY, title TEXT UNIQUE)");
+            Assert.Equal(1, db.xSQLInsert("titles", new Hashtable { { "title", "x" } }));
+            Assert.Equal(0, db.xSQLInsert("titles", new Hashtable { { "title", "x" } }));
+            Assert.Equal(2, db.xSQLInsert("titles", new Hashtable { { "title", "y" } }));
+            Assert.ThrowsAny<SQLiteException>(() => db.xSQLUpdate("titles", new Hashtable { { "id", "2" }, { "title", "x" } }, "id"));
+            Assert.Equal(3, db.xSQLInsert("titles", new Hashtable { { "title", "z" } }));
         }
     }
 
