@@ -291,7 +291,7 @@ namespace FacebookPoster
             public void getStory_1()
             {
                 string html = DOM;
-                html = _HTML.XpathRemoveNodes(html, "//script|//noscript|//link|//iframe|//frameset|//frame|//applet|//style|//form|//input|//button|//textarea//label");
+                html = _HTML.XpathRemoveNodes(html, "//script|//noscript|//link|//iframe|//frameset|//frame|//applet|//style|//form|//input|//button|//textarea|//label");
                 html = _HTML.XpathGetElement(html, "//body",true);
 				html = _TEXT.regReplace(@"[ \t]+", " ", html);
 				html = _TEXT.regReplace(@"\n\s+", "\n", html);
@@ -367,12 +367,13 @@ namespace FacebookPoster
                 browser.Name = "xBrowser";
                 browser.DocumentText = DOM;
                 body = _HTML.XpathGetElement(DOM, xpath);
+                browser.Dispose();
             }
 			public string cleanByAtrrib(string html, string attributeName)
 			{
 				string original_html = html;
 				html = _HTML.XpathRemoveNodes(original_html, 
-					"//*[contains(@" + attributeName + ",'tools')]|//*[contains(@" + attributeName + ",'toolbar')]|*[contains(@" 
+					"//*[contains(@" + attributeName + ",'tools')]|//*[contains(@" + attributeName + ",'toolbar')]|//*[contains(@" 
 					+ attributeName + ",'logo')]|//*[contains(@" + attributeName + ",'banner')]|//*[contains(@" + attributeName + ",'links')]|//*[contains(@" + attributeName + ",'nav')]|//*[contains(@" 
 					+ attributeName + ",'featured')]|//*[contains(@" + attributeName + ",'header')]|//*[contains(@" + attributeName + ",'comment')]|//*[contains(@" + attributeName + ",'facebook')]|//*[contains(@" 
 					+ attributeName + ",'addthis')]|//*[contains(@" + attributeName + ",'socia')]|//*[contains(@" 
@@ -411,7 +412,7 @@ namespace FacebookPoster
                         string result = pNode.ParentNode.InnerHtml;
                         result = _TEXT.regReplace(@">[\s\n]+<", ">\n<", result);
                         result = _HTML.XpathRemoveSingleNode(result,"//h1|//h2//h3");
-                        result = _HTML.XpathRemoveNodes(result, "//script|//noscript|//link|//iframe|//frameset|//frame|//applet|//style|//form|//input|//button|//textarea//label");
+                        result = _HTML.XpathRemoveNodes(result, "//script|//noscript|//link|//iframe|//frameset|//frame|//applet|//style|//form|//input|//button|//textarea|//label");
                         result = _HTML.XpathRemoveNodes(result, "style", "display:none");
                         result = _HTML.XpathRemoveNodes(result, "style", "display: none");
                         result = _HTML.XpathRemoveNodes(result, "class", "comment");
@@ -742,8 +743,11 @@ namespace FacebookPoster
             {
                 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                StreamReader reader = new StreamReader(request.GetResponse().GetResponseStream());
-                return reader.ReadToEnd();
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader reader = new StreamReader(response.GetResponseStream()))
+                {
+                    return reader.ReadToEnd();
+                }
             }
         }
 
@@ -794,10 +798,12 @@ namespace FacebookPoster
 
             public int LastInsertRowID()
             {
-                SQLiteDataReader reader = ExecuteReader("SELECT last_insert_rowid() AS ID");
-                reader.Read();
-                int returnObject = int.Parse(reader["ID"].ToString());
-                return returnObject;
+                using (SQLiteDataReader reader = ExecuteReader("SELECT last_insert_rowid() AS ID"))
+                {
+                    reader.Read();
+                    int returnObject = int.Parse(reader["ID"].ToString());
+                    return returnObject;
+                }
             }
 
 
