@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.Common;
 using System.Data.SQLite;
 using System.Windows.Forms;
 using System.Net;
@@ -320,7 +319,7 @@ namespace FacebookPoster
 						}
 						else
 						{
-							FinalDocs[key] = ((int)FinalDocs[key]) + ((int)n.InnerText.Length);
+							FinalDocs[key] = (int)FinalDocs[key] + n.InnerText.Length;
 						}
 					}
 
@@ -908,7 +907,7 @@ namespace FacebookPoster
 
             public SQLiteDataReader ExecuteReader(string queryStatement)
             {
-                DbCommand command = new SQLiteCommand(connection);
+                SQLiteCommand command = new SQLiteCommand(connection);
                 command.CommandText = queryStatement;
                 try
                 {
@@ -917,18 +916,16 @@ namespace FacebookPoster
                 catch
                 {
                 }
-                SQLiteDataReader reader;                
-                reader = (SQLiteDataReader)command.ExecuteReader();                
-                return reader;
+                return command.ExecuteReader();
             }
 
             public DataTable SQLDataTable(string queryStatement)
             {
-                DbCommand command = new SQLiteCommand(connection);
+                SQLiteCommand command = new SQLiteCommand(connection);
                 command.CommandText = queryStatement;
                 connection.Open();
                 DataTable resultTable = new DataTable();
-                using (SQLiteDataReader reader = (SQLiteDataReader)command.ExecuteReader())
+                using (SQLiteDataReader reader = command.ExecuteReader())
                 {
                     if (reader.HasRows)
                     {
