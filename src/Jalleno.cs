@@ -756,15 +756,12 @@ namespace FacebookPoster
 
             public _SQLite(string fileName)
             {
-                SQLiteConnection connection = new SQLiteConnection("Data Source=" + fileName);
-                this.connection = connection;
+                connection = new SQLiteConnection("Data Source=" + fileName);
             }
 
                                                                                                                                                                        
             public int xSQLInsert(string tableName, Hashtable columns)
             {
-                int returnObject = 0;
-                
                 try
                 {
                     SQLiteCommand command = new SQLiteCommand(connection);
@@ -781,7 +778,7 @@ namespace FacebookPoster
                     }
                     command.CommandText = "INSERT INTO " + QuoteIdentifier(tableName) + " (" + string.Join(",", names) + ") VALUES (" + string.Join(",", markers) + ")";
                     RunCommand(command, false);
-                    returnObject = LastInsertRowID();
+                    int returnObject = LastInsertRowID();
                     connection.Close();
 
                     return returnObject;
@@ -790,7 +787,6 @@ namespace FacebookPoster
                 catch
                 {
                     connection.Close();
-                    returnObject = 0;
                     return 0;
                 }
             }
@@ -800,8 +796,7 @@ namespace FacebookPoster
                 using (SQLiteDataReader reader = ExecuteReader("SELECT last_insert_rowid() AS ID"))
                 {
                     reader.Read();
-                    int returnObject = int.Parse(reader["ID"].ToString());
-                    return returnObject;
+                    return int.Parse(reader["ID"].ToString());
                 }
             }
 
@@ -993,22 +988,16 @@ namespace FacebookPoster
             }
             public static Match regMatch(string pattern, string input)
             {
-                Regex x = new Regex(pattern);
-                Match m = x.Match(input);
-                return m;
+                return new Regex(pattern).Match(input);
             }
             public static MatchCollection regMatchAll(string pattern, string input)
             {
-                Regex x = new Regex(pattern);
-                MatchCollection m = x.Matches(input);
-                return m;
+                return new Regex(pattern).Matches(input);
             }
 
             public static string regReplace(string pattern, string replacement, string input)
             {
-                Regex x = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                string returnObject =  x.Replace(input, replacement);
-                return returnObject;
+                return new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline).Replace(input, replacement);
             }
 
             public static string Keywordize(string text)
