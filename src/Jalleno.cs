@@ -63,7 +63,7 @@ namespace FacebookPoster
                         null, this, null);
                     }
                 }
-                catch (Exception e1)
+                catch
                 {
                 }
                 finally
@@ -475,7 +475,7 @@ namespace FacebookPoster
                     sw.Close();
                     return true;
                 }
-                catch(Exception ex)
+                catch
                 {
                     return false;
                 }
