@@ -134,15 +134,15 @@ namespace FacebookPoster
                 {
                     if (_HTML.ElementExists(DOM, "//*[@class='cnn_stryimg640captioned']/img[1]"))
                     {
-                        string testResults = _HTML.XpathGetElement(DOM, "//*[@class='cnn_stryimg640captioned']/img[1]");
-                        image = _HTML.Attrib(testResults, "src");
+                        string imageElement = _HTML.XpathGetElement(DOM, "//*[@class='cnn_stryimg640captioned']/img[1]");
+                        image = _HTML.Attrib(imageElement, "src");
                         caption = _HTML.XpathGetElement(DOM, "//*[@class='cnn_strycaptiontxt']",true);
                     }
                     else if (_HTML.ElementExists(DOM, "//*[@class='cnn_strycntntlft']"))
                     {
-                        string testResults = _HTML.XpathGetElement(DOM, "//*[@class='cnn_strycntntlft']");
-                        image = _HTML.Attrib(testResults, "src");
-                        caption = _HTML.Attrib(testResults, "alt");
+                        string imageElement = _HTML.XpathGetElement(DOM, "//*[@class='cnn_strycntntlft']");
+                        image = _HTML.Attrib(imageElement, "src");
+                        caption = _HTML.Attrib(imageElement, "alt");
                     }
                     
                     if (image.IndexOf("/video") != -1)
@@ -278,10 +278,10 @@ namespace FacebookPoster
                 body = _TEXT.regReplace(@"<[^>]*>[^>]*All rights reserved[^<]*</[^>]*>", "", body);
                 body = _HTML.Clean(body);
                 keywords = _TEXT.Keywordize(body);
-                string li = _HTML.XpathGetElement(DOM, "//object");
-                if (li.Length > 0)
+                string objectElement = _HTML.XpathGetElement(DOM, "//object");
+                if (objectElement.Length > 0)
                 {
-                    body += li;
+                    body += objectElement;
                 }
                 keywords = _TEXT.Keywordize(body);
                 	
@@ -405,8 +405,8 @@ namespace FacebookPoster
                     {
                         string key = pNode.ParentNode.XPath;
                         string parentHtml = _HTML.XpathGetElementMulti(pNode.ParentNode.OuterHtml,"//p");
-                        int scripiness = _HTML.XpathRemoveNodes(parentHtml, "//script|//a").Length;
-                        if (FinalDocs.ContainsKey(key) || scripiness <= 500) { continue; }
+                        int contentLength = _HTML.XpathRemoveNodes(parentHtml, "//script|//a").Length;
+                        if (FinalDocs.ContainsKey(key) || contentLength <= 500) { continue; }
                         FinalDocs.Add(key, pNode.ParentNode.InnerHtml);
                         string result = pNode.ParentNode.InnerHtml;
                         result = _TEXT.regReplace(@">[\s\n]+<", ">\n<", result);
@@ -504,20 +504,20 @@ namespace FacebookPoster
             }
             public static void Append(System.Windows.Forms.HtmlDocument Document, string tagName, string innerHTML)
             {
-                HtmlElement head = Document.Body;
+                HtmlElement body = Document.Body;
                 HtmlElement scriptEl = Document.CreateElement(tagName);
                 IHTMLScriptElement element = (IHTMLScriptElement)scriptEl.DomElement;
                 element.text = innerHTML;
-                head.AppendChild(scriptEl);
+                body.AppendChild(scriptEl);
             }
             public static string jQuery(System.Windows.Forms.HtmlDocument DOM, string query)
             {
-                HtmlElement head = DOM.Body;
+                HtmlElement body = DOM.Body;
                 HtmlElement scriptEl = DOM.CreateElement("script");
                 scriptEl.Id = "jQuery_Temp_Script";
                 IHTMLScriptElement element = (IHTMLScriptElement)scriptEl.DomElement;
                 element.text = "getStory('" + query + "');";
-                head.AppendChild(scriptEl);
+                body.AppendChild(scriptEl);
                 string results = string.Empty;
                 try
                 {
